@@ -1,0 +1,11 @@
+using System.Resources;
+
+namespace ResourceReader
+{
+public class DBResourceWriter
+{
+    public DBResourceWriter()
+    {
+    }
+}
+}
