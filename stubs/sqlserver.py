@@ -22,7 +22,7 @@ def login():
 
 def batch(Payload):
     Sql = Payload[struct.unpack('<I', Payload[:4])[0]:].decode('utf-16-le')
-    Match = re.fullmatch(r'\s*Select \[key\], \[((?:[^\]]|\]\])*)\] from Messages\s*', Sql, re.I)
+    Match = re.fullmatch(r'Select \[key\], \[(.*)\] from Messages', Sql)
     Name = Match.group(1).replace(']]', ']') if Match else ''
     if Name not in Columns:
         Text = "Invalid column name '%s'." % Name
