@@ -22,15 +22,18 @@ public class DBResourceManager : ResourceManager
     {
         DBResourceSet Set = null;
 
-        if (this.ResourceSets.Contains(culture.Name))
-        { // if there is an existing ResourceSet with name Language we use it.
-            Set = (DBResourceSet) this.ResourceSets[culture.Name];
-        }
-        else
-        { // otherwise Create a New One!
-            Set = new DBResourceSet(this.ConnectionString, culture);
-            // Only the requested culture is loaded and stored.
-            this.ResourceSets.Add(culture.Name, Set);
+        lock (this.ResourceSets)
+        {
+            if (this.ResourceSets.Contains(culture.Name))
+            { // if there is an existing ResourceSet with name Language we use it.
+                Set = (DBResourceSet) this.ResourceSets[culture.Name];
+            }
+            else
+            { // otherwise Create a New One!
+                Set = new DBResourceSet(this.ConnectionString, culture);
+                // Only the requested culture is loaded and stored.
+                this.ResourceSets.Add(culture.Name, Set);
+            }
         }
 
         return Set;

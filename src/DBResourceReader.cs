@@ -49,9 +49,9 @@ public class DBResourceReader : System.Resources.IResourceReader
 
             SQLReader.Close();
         }
-        catch 
+        catch (System.Data.SqlClient.SqlException Error) when (Error.Number == 207)
         {
-            
+            // No column for this culture: the set stays empty and the manager falls back to the parents.
         }
         finally
         {

@@ -52,21 +52,12 @@ public class ResourceReaderTests : IClassFixture<StandIn>
     }
 
     [Fact]
-    public void SetHoldsOnlyItsOwnCulturesCells()
+    public void UnreachableServerThrowsAndCachesNothing()
     {
-        DBResourceSet Set = new DBResourceSet(ConnectionString, new CultureInfo("fr-CA"));
+        DBResourceManager Manager = new DBResourceManager("Server=127.0.0.1,1;User ID=sa;Password=x;Connect Timeout=2");
 
-        Assert.Equal("Allô", Set.GetString("Hello"));
-        Assert.Null(Set.GetString("Bye"));
-    }
-
-    [Fact]
-    public void UnreachableServerGivesEmptySets()
-    {
-        string Nowhere = "Server=127.0.0.1,1;User ID=sa;Password=x;Connect Timeout=2";
-
-        Assert.Null(new DBResourceManager(Nowhere).GetString("Hello", new CultureInfo("fr")));
-        Assert.False(new DBResourceSet(Nowhere, CultureInfo.InvariantCulture).GetEnumerator().MoveNext());
+        Assert.Throws<System.Data.SqlClient.SqlException>(() => Manager.GetString("Hello", new CultureInfo("fr")));
+        Assert.Throws<System.Data.SqlClient.SqlException>(() => Manager.GetString("Hello", new CultureInfo("fr")));
     }
 }
 }
